@@ -7,7 +7,7 @@ using System;
 public class GameplayScript : MonoBehaviour
 {
 		private const float LVLCOMPLETE_DELAY = 2f;
-		private TextMesh hummingMissileCount;
+		public TextMesh hummingMissileCount;
 		public TextMesh totalCoins;
 		public TextMesh totalFuel;
 		private tk2dSprite Background;
@@ -20,8 +20,7 @@ public class GameplayScript : MonoBehaviour
 		void Start ()
 		{
 				updateEnemyCount ();
-				// Sets Constant.totalEnemyCount to 30 at every level start; onTankDestroyed
-				// completes the level only when this reaches 0.
+				// Sets Constant.totalEnemyCount to 30 at every level start.
 				Constant.totalEnemyCount = 30;
 				Constant.isGamePaused = false;
 				// Counts the direct children of enemyContainer once; later kill counts are
@@ -56,7 +55,7 @@ public class GameplayScript : MonoBehaviour
 				totalEnemies--;
 	
 				setGameplayData ();
-				if (Constant.totalEnemyCount == 0) {
+				if (totalEnemies == 0) {
 						Debug.LogError ("LevelCOmplere");
 						isLevelComplete = true;	
 						Invoke ("onLevelComplete", LVLCOMPLETE_DELAY);
@@ -125,6 +124,11 @@ public class GameplayScript : MonoBehaviour
 		private IEnumerator showLevelCompleteDialog ()
 		{
 			yield return new WaitForSeconds(LVLCOMPLETE_DELAY);
+			onLevelComplete ();
+		}
+
+		void onLevelComplete ()
+		{
 			// A failure during the delay stops the completion panel from showing.
 			if (!hasLevelFaild) {
 				hud.showLevelCompletePanel ();
