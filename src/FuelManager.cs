@@ -47,6 +47,11 @@ public class FuelManager : MonoBehaviour {
 
 	void Start ()
 	{
+		// Back in this scene, the manager kept from before goes on; the scene's new copy goes.
+		if(instance && instance != this) {
+			Destroy (this.gameObject);
+			return;
+		}
 		instance=this;
 		DontDestroyOnLoad (this.gameObject);
 		if(Application.platform == RuntimePlatform.Android) {

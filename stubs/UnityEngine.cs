@@ -19,9 +19,16 @@ namespace UnityEngine
 		{
 		}
 
+		public static void Destroy (Object target)
+		{
+			GameObject.all.Remove (target as GameObject);
+		}
+
+		// As in Unity, an object that is destroyed, or was in a cleared scene, tests false.
 		public static implicit operator bool (Object exists)
 		{
-			return exists != null;
+			GameObject gameObject = exists as GameObject ?? (exists as Component)?.gameObject;
+			return gameObject != null && GameObject.all.Contains (gameObject);
 		}
 	}
 

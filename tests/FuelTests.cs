@@ -67,6 +67,9 @@ public class FuelTests {
 		Start (0.5f);
 		FuelManager.UseFuel ();
 		Assert.Equal (0.4f, PreferenceManager.getFuelValue (), 3);
+		// Back in the fuel scene after an earlier pause: its new manager must not add that time again.
+		CloseAppSecondsAgo (60);
+		Scene.Add<FuelManager> ("FuelManager");
 		PlayerLoop.Run (1);
 		Assert.Equal (0.4f + 1 / 600f, FuelManager.FuelPercentage, 3);
 		FuelManager.FillFuel ();
