@@ -30,10 +30,11 @@ public class FuelPushServiceHandler : MonoBehaviour {
 			using(AndroidJavaObject activityContext = jc.GetStatic<AndroidJavaObject>("currentActivity")){
 				
 				
-				AndroidJavaClass jclass = new AndroidJavaClass("com.velmevo.fuelPushManager.MainActivity");
+				using(AndroidJavaClass jclass = new AndroidJavaClass("com.velmevo.fuelPushManager.MainActivity")){
 				
 				// The time is multiplied by 1000 before the call, e.g. 30 becomes 30000.
 				jclass.CallStatic("appExit",timeToNotify*1000, 3600*24, "", "", "");
+				}
 			}
 		}
 		
@@ -46,10 +47,11 @@ public class FuelPushServiceHandler : MonoBehaviour {
 			using(AndroidJavaObject activityContext = jc.GetStatic<AndroidJavaObject>("currentActivity")){
 				
 				
-				AndroidJavaClass jclass = new AndroidJavaClass("com.velmevo.fuelPushManager.MainActivity");
+				using(AndroidJavaClass jclass = new AndroidJavaClass("com.velmevo.fuelPushManager.MainActivity")){
 				
 				// Stops the native service when the game starts.
 				jclass.CallStatic("StopService");
+				}
 			}
 		}
 		
