@@ -160,7 +160,7 @@ public class GameplayScript : MonoBehaviour
 
 		private void calculateEnemiesCount ()
 		{
-				foreach (Transform enemies in enemyContainer.transform) {
+				foreach (Transform enemy in enemyContainer.transform) {
 						totalEnemies++;
 				}
 				Constant.totalEnemies = totalEnemies;
